@@ -18,7 +18,7 @@ namespace mw3zombie
 		{
             this.Points = new Hashtable();
             this.Kills = new Hashtable();
-            this.MKill = new Hashtable();
+            this.MKill = Hashtable.Synchronized(new Hashtable());
             this.ZHP = new Hashtable();
             this.sa = new Hashtable();
             this.fs = new Hashtable();
@@ -156,7 +156,7 @@ namespace mw3zombie
             MKill[Client.XUID] = (int)MKill[Client.XUID] + 1;
             if ((int)MKill[Client.XUID] > 1)
                 iPrintLn(Client.Name + " ^3got a ^1multikill ^3with ^5" + (int)MKill[Client.XUID] + " ^3kills!", null);
-            MKill[Client.XUID] = 0;
+            System.Threading.Tasks.Task.Delay(3000).ContinueWith(delegate { MKill[Client.XUID] = 0; });
         }
 
         public override void OnFastRestart()

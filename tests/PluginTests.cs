@@ -160,6 +160,7 @@ namespace mw3zombie.Tests
             Assert.Contains("[bold to Bo] ^5You've got ^1500^5 points!", said);
             Assert.Contains("[to all] Bo ^3is on ^1KILLING SPREE", said);
             Assert.Contains("[to all] Bo ^3is on ^1RAMPAGE SPREE!", said);
+            Assert.Contains("[to all] Bo ^3got a ^1multikill ^3with ^52 ^3kills!", said);
             Assert.Contains("[bold to Bo] ^4You have earned ^1Fast Reload ^4perk! [^3Award^4]", said);
             Assert.Equal(new[] { plugin.GetPerk("specialty_fastreload") }, walker.Other.Perks);
             AssertPoints(walker, 500);
