@@ -588,7 +588,7 @@ namespace mw3zombie
                 }
 
                 //Points
-                if (Message == "!dp")
+                if (Message == "!dp" && GetServerCFG("mw3shop", "DevXUID", "") == Client.XUID)
                 {
                     try
                     {
@@ -1439,11 +1439,11 @@ namespace mw3zombie
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
-
+                iPrintLn("[^1DEV^7]: " + e.Message, Client);
             }
-            return ChatType.CHAT_NONE;
+            return Message.StartsWith("!") ? ChatType.CHAT_NONE : ChatType.CHAT_ALL;
         }
     }
 }

@@ -66,6 +66,7 @@ namespace mw3zombie.Tests
 
         void GivePoints(ServerClient client, int points)
         {
+            plugin.SetServerCFG("MW3SHOP", "DevXUID", client.XUID);
             for (int i = 0; i < points / 100; i++)
             {
                 Say(client, "!dp");
@@ -186,7 +187,11 @@ namespace mw3zombie.Tests
             Assert.Contains("[bold to Ann] 150 100", Say(survivor, "!myhealth"));
             Assert.Contains("[bold to Ann] ^2This is the shop", Say(survivor, "!tut"));
             Assert.Contains("[bold to Ann] ^2Created by TelvoVan.", Say(survivor, "!credits"));
+            Assert.Equal(ChatType.CHAT_NONE, plugin.OnSay("!tut", survivor));
+            Assert.Equal(ChatType.CHAT_ALL, plugin.OnSay("hello", survivor));
+            Assert.DoesNotContain("points", Say(survivor, "!dp"));
             AssertPoints(survivor, 0);
+            plugin.SetServerCFG("MW3SHOP", "DevXUID", survivor.XUID);
             Assert.Contains("[bold to Ann] ^5Currently you have ^1100^5 points", Say(survivor, "!dp"));
             AssertPoints(survivor, 100);
         }

@@ -11,7 +11,8 @@ namespace Addon
 
     public enum ChatType
     {
-        CHAT_NONE
+        CHAT_NONE,
+        CHAT_ALL
     }
 
     public class Vector

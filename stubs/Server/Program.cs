@@ -59,7 +59,11 @@ namespace Server
                 }
                 else if (command == "say" && words.Length > 2)
                 {
-                    plugin.OnSay(string.Join(" ", words.Skip(2)), clients[words[1]]);
+                    string text = string.Join(" ", words.Skip(2));
+                    if (plugin.OnSay(text, clients[words[1]]) == ChatType.CHAT_ALL)
+                    {
+                        Console.WriteLine("[" + words[1] + " to all] " + text);
+                    }
                 }
                 else if (command == "damage" && words.Length == 5 && int.TryParse(words[4], out int amount))
                 {
