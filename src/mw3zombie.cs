@@ -541,7 +541,7 @@ namespace mw3zombie
                         }
                         else
                         {
-                            sa[Client.XUID] = (int)sa[Client.XUID] - (int)sa[Client.XUID] + 1;
+                            sa[Client.XUID] = (int)sa[Client.XUID] - 10;
                             Random brandSA = new Random();
                             switch (brandSA.Next(1, 5))
                             {
