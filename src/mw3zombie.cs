@@ -155,7 +155,7 @@ namespace mw3zombie
             ServerClient Client = (ServerClient)arg;
             MKill[Client.XUID] = (int)MKill[Client.XUID] + 1;
             if ((int)MKill[Client.XUID] > 1)
-                iPrintLn(Client.Name + " ^3got a ^1multikill ^3with ^5" + (int)MKill[Client.XUID] + " ^3kills!", null);
+                iPrintLn(Client.Name + " ^3got a ^1multikill ^3with ^5" + MKill[Client.XUID] + " ^3kills!", null);
             System.Threading.Tasks.Task.Delay(3000).ContinueWith(delegate { MKill[Client.XUID] = 0; });
         }
 
@@ -323,7 +323,7 @@ namespace mw3zombie
                 {
                     Points[Attacker.XUID] = (int)Points[Attacker.XUID] + 100;
                     Kills[Attacker.XUID] = (int)Kills[Attacker.XUID] + 1;
-                    iPrintLnBold("^5You've got ^1" + (int)Points[Attacker.XUID] + "^5 points!", Attacker);
+                    iPrintLnBold("^5You've got ^1" + Points[Attacker.XUID] + "^5 points!", Attacker);
                     domk(Attacker);
                     specialAbility(Attacker);
                     if (Attacker.Team == Teams.AXIS)
@@ -494,7 +494,7 @@ namespace mw3zombie
                 }
                 if (Message == "!myhealth")
                 {
-                    iPrintLnBold((int)ZHP[Client.XUID] + " " + Client.Other.Health, Client);
+                    iPrintLnBold(ZHP[Client.XUID] + " " + Client.Other.Health, Client);
                 }
                 if (Message == "!firestorm")
                 {
@@ -593,7 +593,7 @@ namespace mw3zombie
                     try
                     {
                         Points[Client.XUID] = (int)Points[Client.XUID] + 100;
-                        iPrintLnBold("^5Currently you have ^1" + (int)Points[Client.XUID] + "^5 points", Client);
+                        iPrintLnBold("^5Currently you have ^1" + Points[Client.XUID] + "^5 points", Client);
                     }
                     catch (Exception e)
                     {
@@ -607,7 +607,7 @@ namespace mw3zombie
                     {
                         if (Client.Team == Teams.AXIS)
                         {
-                            iPrintLnBold("^3!empgrenade ^2[" + (string)GetServerCFG("mw3shop", "EmpGrenadeCost", "") + "]^7|^3!throwing_knife ^2[" + (string)GetServerCFG("mw3shop", "TKCost", "") + "]^7|^3!health ^2[" + (string)GetServerCFG("mw3shop", "zHPCost", "") + "]", Client);
+                            iPrintLnBold("^3!empgrenade ^2[" + GetServerCFG("mw3shop", "EmpGrenadeCost", "") + "]^7|^3!throwing_knife ^2[" + GetServerCFG("mw3shop", "TKCost", "") + "]^7|^3!health ^2[" + GetServerCFG("mw3shop", "zHPCost", "") + "]", Client);
                         }
                     }
                     else
@@ -637,44 +637,44 @@ namespace mw3zombie
                     {
                         if (Client.Team == Teams.AXIS)
                         {
-                            iPrintLnBold("^1For infected:^7|^3!coldblood ^2[" + (string)GetServerCFG("mw3shop", "CB_ZCost", "") + "]^7|^3!stalker ^2[" + (string)GetServerCFG("mw3shop", "Stalker_ZCost", "") + "]^3", Client);
+                            iPrintLnBold("^1For infected:^7|^3!coldblood ^2[" + GetServerCFG("mw3shop", "CB_ZCost", "") + "]^7|^3!stalker ^2[" + GetServerCFG("mw3shop", "Stalker_ZCost", "") + "]^3", Client);
                         }
                     }
                     else
                     {
-                        string temp = "!fastermelee^2[" + (string)GetServerCFG("mw3shop", "FMCost", "") + "]^7|^3!fastreload^2[" + (string)GetServerCFG("mw3shop", "FRCost", "") + "]^7|^3!scavenger^2[" + (string)GetServerCFG("mw3shop", "ScavengerCost", "") + "]^7|^3!blindeye^2[" + (string)GetServerCFG("mw3shop", "BECost", "") + "]^7|^3!coldblood^2[" + (string)GetServerCFG("mw3shop", "CBCost", "") + "]^7|^3!bulletaccuracy^2[" + (string)GetServerCFG("mw3shop", "BACost", "") + "]^7|^3!stalker^2[" + (string)GetServerCFG("mw3shop", "StalkerCost", "") + "]";
+                        string temp = "!fastermelee^2[" + GetServerCFG("mw3shop", "FMCost", "") + "]^7|^3!fastreload^2[" + GetServerCFG("mw3shop", "FRCost", "") + "]^7|^3!scavenger^2[" + GetServerCFG("mw3shop", "ScavengerCost", "") + "]^7|^3!blindeye^2[" + GetServerCFG("mw3shop", "BECost", "") + "]^7|^3!coldblood^2[" + GetServerCFG("mw3shop", "CBCost", "") + "]^7|^3!bulletaccuracy^2[" + GetServerCFG("mw3shop", "BACost", "") + "]^7|^3!stalker^2[" + GetServerCFG("mw3shop", "StalkerCost", "") + "]";
                         iPrintLnBold(temp, Client);
                     }
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!smg")
                 {
-                    iPrintLnBold("^3!mp5^2[" + (string)GetServerCFG("mw3shop", "mp5Cost", "") + "]^7|^3!mp7^2[" + (string)GetServerCFG("mw3shop", "mp7Cost", "") + "]^7|^3!pm9^2[" + (string)GetServerCFG("mw3shop", "m9Cost", "") + "]^7|^3P90^2[" + (string)GetServerCFG("mw3shop", "p90Cost", "") + "]^7|^3!pp90^2[" + (string)GetServerCFG("mw3shop", "pp90m1Cost", "") + "]^7|^3!ump45^2[" + (string)GetServerCFG("mw3shop", "ump45Cost", "") + "]", Client);
+                    iPrintLnBold("^3!mp5^2[" + GetServerCFG("mw3shop", "mp5Cost", "") + "]^7|^3!mp7^2[" + GetServerCFG("mw3shop", "mp7Cost", "") + "]^7|^3!pm9^2[" + GetServerCFG("mw3shop", "m9Cost", "") + "]^7|^3P90^2[" + GetServerCFG("mw3shop", "p90Cost", "") + "]^7|^3!pp90^2[" + GetServerCFG("mw3shop", "pp90m1Cost", "") + "]^7|^3!ump45^2[" + GetServerCFG("mw3shop", "ump45Cost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!lmg")
                 {
-                    iPrintLnBold("^3!m60^2[" + (string)GetServerCFG("mw3shop", "m60Cost", "") + "]^7|^3!mk46^2[" + (string)GetServerCFG("mw3shop", "mk46Cost", "") + "]^7|^3!pech^2[" + (string)GetServerCFG("mw3shop", "pechCost", "") + "]^7|^3!l86^2[" + (string)GetServerCFG("mw3shop", "sa80Cost", "") + "]^7|^3!mg36^2[" + (string)GetServerCFG("mw3shop", "mg36Cost", "") + "]", Client);
+                    iPrintLnBold("^3!m60^2[" + GetServerCFG("mw3shop", "m60Cost", "") + "]^7|^3!mk46^2[" + GetServerCFG("mw3shop", "mk46Cost", "") + "]^7|^3!pech^2[" + GetServerCFG("mw3shop", "pechCost", "") + "]^7|^3!l86^2[" + GetServerCFG("mw3shop", "sa80Cost", "") + "]^7|^3!mg36^2[" + GetServerCFG("mw3shop", "mg36Cost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!assault")
                 {
-                    iPrintLnBold("^3!m4^2[" + (string)GetServerCFG("mw3shop", "m4Cost", "") + "]^7|^3!ak47^2[" + (string)GetServerCFG("mw3shop", "ak47Cost", "") + "]^7|^3!m16^2[" + (string)GetServerCFG("mw3shop", "m16Cost", "") + "]^7|^3!fad^2[" + (string)GetServerCFG("mw3shop", "fadCost", "") + "]^7|^3!acr^2[" + (string)GetServerCFG("mw3shop", "acrCost", "") + "]^7|^3!mk14^2[" + (string)GetServerCFG("mw3shop", "mk14Cost", "") + "]^7|^3!scar^2[" + (string)GetServerCFG("mw3shop", "scarCost", "") + "]^7|^3!g36^2[" + (string)GetServerCFG("mw3shop", "g36Cost", "") + "]^7|^3!cm901^2[" + (string)GetServerCFG("mw3shop", "cm901Cost", "") + "]", Client);
+                    iPrintLnBold("^3!m4^2[" + GetServerCFG("mw3shop", "m4Cost", "") + "]^7|^3!ak47^2[" + GetServerCFG("mw3shop", "ak47Cost", "") + "]^7|^3!m16^2[" + GetServerCFG("mw3shop", "m16Cost", "") + "]^7|^3!fad^2[" + GetServerCFG("mw3shop", "fadCost", "") + "]^7|^3!acr^2[" + GetServerCFG("mw3shop", "acrCost", "") + "]^7|^3!mk14^2[" + GetServerCFG("mw3shop", "mk14Cost", "") + "]^7|^3!scar^2[" + GetServerCFG("mw3shop", "scarCost", "") + "]^7|^3!g36^2[" + GetServerCFG("mw3shop", "g36Cost", "") + "]^7|^3!cm901^2[" + GetServerCFG("mw3shop", "cm901Cost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!snipe")
                 {
-                    iPrintLnBold("^3!barret^2[" + (string)GetServerCFG("mw3shop", "barrettCost", "") + "]^7|^3!rsass^2[" + (string)GetServerCFG("mw3shop", "rsassCost", "") + "]^7|^3!dragunov^2[" + (string)GetServerCFG("mw3shop", "dragCost", "") + "]^7|^3!msr^2[" + (string)GetServerCFG("mw3shop", "msrCost", "") + "]^7|^3!l96a1^2[" + (string)GetServerCFG("mw3shop", "l96a1Cost", "") + "]^7|^3!as50^2[" + (string)GetServerCFG("mw3shop", "as50Cost", "") + "]", Client);
+                    iPrintLnBold("^3!barret^2[" + GetServerCFG("mw3shop", "barrettCost", "") + "]^7|^3!rsass^2[" + GetServerCFG("mw3shop", "rsassCost", "") + "]^7|^3!dragunov^2[" + GetServerCFG("mw3shop", "dragCost", "") + "]^7|^3!msr^2[" + GetServerCFG("mw3shop", "msrCost", "") + "]^7|^3!l96a1^2[" + GetServerCFG("mw3shop", "l96a1Cost", "") + "]^7|^3!as50^2[" + GetServerCFG("mw3shop", "as50Cost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!shotguns")
                 {
-                    iPrintLnBold("^3!model^2[" + (string)GetServerCFG("mw3shop", "modelCost", "") + "]^7|^3!striker^2[" + (string)GetServerCFG("mw3shop", "strikerCost", "") + "]^7|^3!aa12^2[" + (string)GetServerCFG("mw3shop", "aa12Cost", "") + "]^7|^3!usas12^2[" + (string)GetServerCFG("mw3shop", "usasCost", "") + "]^7|^3!spas12^2[" + (string)GetServerCFG("mw3shop", "spasCost", "") + "]", Client);
+                    iPrintLnBold("^3!model^2[" + GetServerCFG("mw3shop", "modelCost", "") + "]^7|^3!striker^2[" + GetServerCFG("mw3shop", "strikerCost", "") + "]^7|^3!aa12^2[" + GetServerCFG("mw3shop", "aa12Cost", "") + "]^7|^3!usas12^2[" + GetServerCFG("mw3shop", "usasCost", "") + "]^7|^3!spas12^2[" + GetServerCFG("mw3shop", "spasCost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 if (Message == "!expl")
                 {
-                    iPrintLnBold("^3!rpg^2[" + (string)GetServerCFG("mw3shop", "rpgCost", "") + "]^7|^3!xm25^2[" + (string)GetServerCFG("mw3shop", "xm25Cost", "") + "]^7|^3!claymore^2[" + (string)GetServerCFG("mw3shop", "claymoreCost", "") + "]", Client);
+                    iPrintLnBold("^3!rpg^2[" + GetServerCFG("mw3shop", "rpgCost", "") + "]^7|^3!xm25^2[" + GetServerCFG("mw3shop", "xm25Cost", "") + "]^7|^3!claymore^2[" + GetServerCFG("mw3shop", "claymoreCost", "") + "]", Client);
                     return ChatType.CHAT_NONE;
                 }
                 //Cost
@@ -1360,7 +1360,7 @@ namespace mw3zombie
                             ZHP[Client.XUID] = (int)ZHP[Client.XUID] + 50;
                             Client.Other.Health = (int)ZHP[Client.XUID];
                             Points[Client.XUID] = (int)Points[Client.XUID] - hc;
-                            iPrintLnBold("^2Your current health is: ^2" + (int)ZHP[Client.XUID], Client);
+                            iPrintLnBold("^2Your current health is: ^2" + ZHP[Client.XUID], Client);
                         }
                         else
                         {
