@@ -58,18 +58,16 @@ namespace mw3zombie
             try
             {
                 ServerClient Client = (ServerClient)arg;
-                int id = GetWeapon("0");
-                Client.Other.Equipment = id;
-                Client.Other.OffhandWeapon = id;
+                int noWeapon = GetWeapon("0");
+                Client.Other.Equipment = noWeapon;
+                Client.Other.OffhandWeapon = noWeapon;
                 if (Client.Team == Teams.AXIS)
                 {
                     iPrintLnBold("^1YOURE A WALKER! EAT THOSE BRAINS.", Client);
-                    int id1;
-                    id1 = GetWeapon("iw5_usp45_mp_tactical");
-                    Client.Other.PrimaryWeapon = id1;
-                    Client.Other.CurrentWeapon = id1;
-                    int stringID2 = GetWeapon("0");
-                    Client.Other.SecondaryWeapon = stringID2;
+                    int pistol = GetWeapon("iw5_usp45_mp_tactical");
+                    Client.Other.PrimaryWeapon = pistol;
+                    Client.Other.CurrentWeapon = pistol;
+                    Client.Other.SecondaryWeapon = GetWeapon("0");
                     Client.Ammo.PrimaryAmmo = 0;
                     Client.Ammo.PrimaryAmmoClip = 0;
                     Client.Ammo.SecondaryAmmo = 0;
@@ -79,12 +77,10 @@ namespace mw3zombie
                 else if (Client.Team == Teams.ALLIES)
                 {
                     iPrintLnBold("^1Try to survive! Watch out for Walkers!.", Client);
-                    int id2;
-                    id2 = GetWeapon("iw5_1887_mp");
-                    Client.Other.PrimaryWeapon = id2;
-                    Client.Other.CurrentWeapon = id2;
-                    int stringID2 = GetWeapon("iw5_usp45_mp");
-                    Client.Other.SecondaryWeapon = stringID2;
+                    int shotgun = GetWeapon("iw5_1887_mp");
+                    Client.Other.PrimaryWeapon = shotgun;
+                    Client.Other.CurrentWeapon = shotgun;
+                    Client.Other.SecondaryWeapon = GetWeapon("iw5_usp45_mp");
                     Client.Ammo.PrimaryAmmo = 5;
                     Client.Ammo.PrimaryAmmoClip = 30;
                     Client.Ammo.SecondaryAmmo = 5;
@@ -542,8 +538,8 @@ namespace mw3zombie
                         else
                         {
                             sa[Client.XUID] = (int)sa[Client.XUID] - 10;
-                            Random brandSA = new Random();
-                            switch (brandSA.Next(1, 5))
+                            Random randomAbility = new Random();
+                            switch (randomAbility.Next(1, 5))
                             {
                                 case 1:
                                     iPrintLnBold("^1Your random ^3special ability ^1is: Free ammo!", Client);
@@ -642,8 +638,7 @@ namespace mw3zombie
                     }
                     else
                     {
-                        string temp = "!fastermelee^2[" + GetServerCFG("mw3shop", "FMCost", "") + "]^7|^3!fastreload^2[" + GetServerCFG("mw3shop", "FRCost", "") + "]^7|^3!scavenger^2[" + GetServerCFG("mw3shop", "ScavengerCost", "") + "]^7|^3!blindeye^2[" + GetServerCFG("mw3shop", "BECost", "") + "]^7|^3!coldblood^2[" + GetServerCFG("mw3shop", "CBCost", "") + "]^7|^3!bulletaccuracy^2[" + GetServerCFG("mw3shop", "BACost", "") + "]^7|^3!stalker^2[" + GetServerCFG("mw3shop", "StalkerCost", "") + "]";
-                        iPrintLnBold(temp, Client);
+                        iPrintLnBold("!fastermelee^2[" + GetServerCFG("mw3shop", "FMCost", "") + "]^7|^3!fastreload^2[" + GetServerCFG("mw3shop", "FRCost", "") + "]^7|^3!scavenger^2[" + GetServerCFG("mw3shop", "ScavengerCost", "") + "]^7|^3!blindeye^2[" + GetServerCFG("mw3shop", "BECost", "") + "]^7|^3!coldblood^2[" + GetServerCFG("mw3shop", "CBCost", "") + "]^7|^3!bulletaccuracy^2[" + GetServerCFG("mw3shop", "BACost", "") + "]^7|^3!stalker^2[" + GetServerCFG("mw3shop", "StalkerCost", "") + "]", Client);
                     }
                     return ChatType.CHAT_NONE;
                 }
@@ -701,9 +696,9 @@ namespace mw3zombie
                         int mp5c = Convert.ToInt32(GetServerCFG("mw3shop", "mp5Cost", ""));
                         if ((int)Points[Client.XUID] >= mp5c)
                         {
-                            int muzi = GetWeapon("iw5_mp5_mp");
-                            Client.Other.PrimaryWeapon = muzi;
-                            Client.Other.CurrentWeapon = muzi;
+                            int mp5 = GetWeapon("iw5_mp5_mp");
+                            Client.Other.PrimaryWeapon = mp5;
+                            Client.Other.CurrentWeapon = mp5;
                             Points[Client.XUID] = (int)Points[Client.XUID] - mp5c;
                         }
                         else
@@ -717,9 +712,9 @@ namespace mw3zombie
                         int mp7c = Convert.ToInt32(GetServerCFG("mw3shop", "mp7Cost", ""));
                         if ((int)Points[Client.XUID] >= mp7c)
                         {
-                            int uzi = GetWeapon("iw5_mp7_mp");
-                            Client.Other.PrimaryWeapon = uzi;
-                            Client.Other.CurrentWeapon = uzi;
+                            int mp7 = GetWeapon("iw5_mp7_mp");
+                            Client.Other.PrimaryWeapon = mp7;
+                            Client.Other.CurrentWeapon = mp7;
                             Points[Client.XUID] = (int)Points[Client.XUID] - mp7c;
                         }
                         else
@@ -1101,9 +1096,9 @@ namespace mw3zombie
                         int l96a1c = Convert.ToInt32(GetServerCFG("mw3shop", "l96a1Cost", ""));
                         if ((int)Points[Client.XUID] >= l96a1c)
                         {
-                            int dra1g = GetWeapon("iw5_l96a1_mp_l96a1scope");
-                            Client.Other.PrimaryWeapon = dra1g;
-                            Client.Other.CurrentWeapon = dra1g;
+                            int l96a1 = GetWeapon("iw5_l96a1_mp_l96a1scope");
+                            Client.Other.PrimaryWeapon = l96a1;
+                            Client.Other.CurrentWeapon = l96a1;
                             Points[Client.XUID] = (int)Points[Client.XUID] - l96a1c;
                         }
                         else
