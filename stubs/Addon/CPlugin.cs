@@ -9,7 +9,6 @@ namespace Addon
     public abstract class CPlugin
     {
         Dictionary<string, string> dvars = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        Dictionary<string, string> clientDvars = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         List<string> weapons = new List<string> { "none" };
         List<string> perks = new List<string> { "none" };
 
@@ -56,8 +55,6 @@ namespace Addon
 
         public void SetClientDvar(int clientNum, string dvar)
         {
-            int space = dvar.IndexOf(' ');
-            clientDvars[clientNum + " " + dvar.Substring(0, space)] = dvar.Substring(space + 1).Trim('"');
             Console.WriteLine("[dvar for client " + clientNum + "] " + dvar);
         }
 
